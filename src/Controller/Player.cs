@@ -207,6 +207,7 @@ namespace Controller
         public void OnPlayerDeath()
         {
             animator.SetTrigger("Death");
+            GetComponent<PlayerSFX>().PlayerDeathSFX();
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ public static class Scenes
     public static void Register()
     {
         Host.AddScene("Map", Map);
-        Host.AddScene("Node 1 Fight", () => Fight(MusicManager.Music.Combat, (EnemyType.Crab, 12f, 0f)));
+        Host.AddScene("Node 1 Fight", () => Fight(MusicManager.Music.Combat, (EnemyType.Crab, 12f, 25f)));
         Host.AddScene("Node 2 Fight", () => Fight(MusicManager.Music.Combat, (EnemyType.Jellyfish, 10f, 0f), (EnemyType.Barracuda, 10f, 10f)));
         Host.AddScene("Node 3 Fight", () => Fight(MusicManager.Music.Combat, (EnemyType.Kalmar, 16f, 20f)));
         Host.AddScene("Boss Fight", () => Fight(MusicManager.Music.CombatExtreme, (EnemyType.Larry, 30f, 20f)));

@@ -32,21 +32,23 @@ public static class Scenes
         new T { name = name }.Set("cost", cost).Set("description", description);
 
     /// <summary>At least one card of each kind the player plays, and one that costs more than the energy there is.</summary>
-    public static List<GameCard> Cards() => new List<GameCard>
+    public static List<GameCard> Cards()
     {
-        Card<OffensiveCard>("Strike", 1, "6 damage, 80% hit").Set("damage", 6f).Set("hitChance", 80f),
-        Card<OffensiveCard>("Strike", 1, "6 damage, 80% hit").Set("damage", 6f).Set("hitChance", 80f),
-        Card<OffensiveCard>("Strike", 1, "6 damage, 80% hit").Set("damage", 6f).Set("hitChance", 80f),
-        Card<OffensiveCard>("Harpoon", 2, "10 damage, 60% hit").Set("damage", 10f).Set("hitChance", 60f),
-        Card<UtilityCard>("Plating", 1, "+50 armor this and next round").Set("effect", UtilityEffect.IncreaseArmor).Set("value", 50f).Set("rounds", 2),
-        Card<UtilityCard>("Overdrive", 1, "+50% damage this round").Set("effect", UtilityEffect.IncreaseAttack).Set("value", 0.5f),
-        Card<UtilityCard>("Sonar", 0, "+20 hit chance this round").Set("effect", UtilityEffect.IncreaseAccuracy).Set("value", 20f),
-        Card<UtilityCard>("Resupply", 1, "draw 2 cards").Set("effect", UtilityEffect.DrawCards).Set("value", 2f),
-        Card<UtilityCard>("Welding", 1, "repairs a breach").Set("effect", UtilityEffect.RepairBreach),
-        Card<DefensiveCard>("Patch Up", 1, "heal 6").Set("heal", 6f),
-        Card<DefensiveCard>("Battery", 0, "+2 energy").Set("restoreMana", 2),
-        Card<OffensiveCard>("Torpedo", 9, "30 damage").Set("damage", 30f),
-    };
+        var strike = Card<OffensiveCard>("Strike", 1, "6 damage, 80% hit").Set("damage", 6f).Set("hitChance", 80f);
+        return new List<GameCard>
+        {
+            strike, strike, strike,
+            Card<OffensiveCard>("Harpoon", 2, "10 damage, 60% hit").Set("damage", 10f).Set("hitChance", 60f),
+            Card<UtilityCard>("Plating", 1, "+50 armor this and next round").Set("effect", UtilityEffect.IncreaseArmor).Set("value", 50f).Set("rounds", 2),
+            Card<UtilityCard>("Overdrive", 1, "+50% damage this round").Set("effect", UtilityEffect.IncreaseAttack).Set("value", 0.5f),
+            Card<UtilityCard>("Sonar", 0, "+20 hit chance this round").Set("effect", UtilityEffect.IncreaseAccuracy).Set("value", 20f),
+            Card<UtilityCard>("Resupply", 1, "draw 2 cards").Set("effect", UtilityEffect.DrawCards).Set("value", 2f),
+            Card<UtilityCard>("Welding", 1, "repairs a breach").Set("effect", UtilityEffect.RepairBreach),
+            Card<DefensiveCard>("Patch Up", 1, "heal 6").Set("heal", 6f),
+            Card<DefensiveCard>("Battery", 0, "+2 energy").Set("restoreMana", 2),
+            Card<OffensiveCard>("Torpedo", 9, "30 damage").Set("damage", 30f),
+        };
+    }
 
     static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
     {

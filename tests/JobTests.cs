@@ -6,6 +6,7 @@ using Controller;
 using Core;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -33,7 +34,7 @@ public class JobTests : IDisposable
 
     static void Type(params string[] lines) => Array.ForEach(lines, Typed.Run);
 
-    static T Find<T>(string name) where T : Component => UnityEngine.Object.FindObjectsOfType<T>().First(c => c.name == name);
+    static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
 
     static OffensiveCard Shot(string name, float hitChance) => Scenes.Card<OffensiveCard>(name, 1, "").Set("damage", 8f).Set("hitChance", hitChance);
 
@@ -44,7 +45,7 @@ public class JobTests : IDisposable
     static void FightWith(string node, params GameCard[] cards)
     {
         Type("click " + node, "wait 3");
-        var hand = UnityEngine.Object.FindObjectOfType<HandManager>();
+        var hand = Object.FindObjectOfType<HandManager>();
         hand.ClearHand();
         Array.ForEach(cards, hand.AddCard);
         Type("wait 3");
@@ -98,7 +99,7 @@ public class JobTests : IDisposable
         Assert.Contains("Flying Card", Screen);
         Assert.Contains("Energy: \"3\"", Screen);
         Type("wait 2.5");
-        Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<CardUI>().Length);
+        Assert.Equal(5, Object.FindObjectsOfType<CardUI>().Length);
         Assert.Contains("End Turn: button\n", Screen);
         Assert.DoesNotContain("Flying Card", Screen);
     }
@@ -128,7 +129,7 @@ public class JobTests : IDisposable
         Type("click Overdrive", "click Crab", "click Aim", "click Crab", "click Blank", "click Crab");
         Assert.Contains("Crab Health: \"21\"", Screen);
         Type("click Resupply", "click Crab");
-        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<CardUI>().Length);
+        Assert.Equal(3, Object.FindObjectsOfType<CardUI>().Length);
         Type("click Plating", "click Crab", "wait 2", "click End Turn", "wait 1.5");
         Assert.Contains("  Health: \"28\"", Screen);
         Assert.Contains("Breach: ", Screen);
@@ -136,7 +137,7 @@ public class JobTests : IDisposable
         Assert.Contains("  Health: \"25\"", Screen);
         Type("wait 3", "click End Turn", "wait 1.5");
         Assert.Contains("  Health: \"19\"", Screen);
-        UnityEngine.Object.FindObjectOfType<HandManager>().AddCard(Utility("Welding", UtilityEffect.RepairBreach, 0));
+        Object.FindObjectOfType<HandManager>().AddCard(Utility("Welding", UtilityEffect.RepairBreach, 0));
         Type("click Welding", "click Crab");
         Assert.DoesNotContain("Breach: ", Screen);
     }
@@ -163,7 +164,7 @@ public class JobTests : IDisposable
         Find<Enemy>("Jellyfish").Set("hitChance", 0f);
         Find<Enemy>("Barracuda").Set("hitChance", 100f).Set("breachChance", 0f);
         Type("click End Turn");
-        Assert.Empty(UnityEngine.Object.FindObjectsOfType<CardUI>());
+        Assert.Empty(Object.FindObjectsOfType<CardUI>());
         Type("wait 1.1");
         Assert.Contains("sound: Jellyfish Attack", printed.ToString());
         Assert.Contains("Damage Number: \"Miss\"", Screen);
@@ -173,7 +174,7 @@ public class JobTests : IDisposable
         for (int turn = 0; turn < 3; turn++)
         {
             Type("wait 3");
-            Assert.Equal(5, UnityEngine.Object.FindObjectsOfType<CardUI>().Length);
+            Assert.Equal(5, Object.FindObjectsOfType<CardUI>().Length);
             Assert.DoesNotContain("Torpedo", Screen);
             Assert.Contains("Energy: \"3\"", Screen);
             Type("click End Turn", "wait 2.1");
@@ -233,7 +234,7 @@ public class JobTests : IDisposable
         Type("click Node 1", "wait 1");
         Assert.Contains("Ambient: volume 0\n  Combat: volume 1\n", Screen);
         Type("click Back", "wait 1");
-        Assert.Single(UnityEngine.Object.FindObjectsOfType<MusicManager>());
+        Assert.Single(Object.FindObjectsOfType<MusicManager>());
         Assert.Contains("Ambient: volume 1\n", Screen);
     }
 

@@ -179,7 +179,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Component
     {
-        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
@@ -187,12 +186,9 @@ namespace UnityEngine
         /// <summary>Calls the engine message (Awake, Update, OnMouseDown…) if the script has it.</summary>
         internal void Send(string message)
         {
-            var key = (GetType(), message);
-            if (!messages.TryGetValue(key, out MethodInfo method))
-                messages[key] = method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
             try
             {
-                method?.Invoke(this, null);
+                GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)?.Invoke(this, null);
             }
             catch (TargetInvocationException e)
             {

@@ -56,7 +56,6 @@ namespace UnityEngine
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0);
         public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
-        public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##}, {w:0.##})";
     }
 
     public struct Quaternion

@@ -28,7 +28,7 @@ public static class Typed
                 case "slide": Slide(string.Join(' ', words[1..^1]), Number(words[^1])); break;
                 case "wait": Wait(Number(what)); break;
                 case "look": Console.Write(Host.Screen()); break;
-                default: Console.WriteLine(Help); break;
+                default: Console.WriteLine("unknown line; " + Help); break;
             }
         }
         catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)

@@ -49,22 +49,18 @@ namespace Controller
         public void PlaySelectedCard(Entity enemy)
         {
             if (selected == null)   return;
-            CardUI card = selected;
             try
             {
-                player.PlayCard(card.GameCard, enemy);
+                player.PlayCard(selected.GameCard, enemy);
             }
             catch (CardCostException)
             {
                 return;
             }
 
-            cards.Remove(card);
-            Destroy(card.gameObject);
-            if (selected == card)
-            {
-                selected = null;
-            }
+            cards.Remove(selected);
+            Destroy(selected.gameObject);
+            selected = null;
             LayOut();
         }
 

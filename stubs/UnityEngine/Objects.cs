@@ -105,7 +105,11 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component, new()
         {
             var component = new T { gameObject = this };
-            if (component is Transform t) components.Remove(transform = t);
+            if (component is Transform t)
+            {
+                components.Remove(transform);
+                transform = t;
+            }
             components.Add(component);
             return component;
         }

@@ -24,7 +24,8 @@ public class PlayerUI : MonoBehaviour
     {
         // Fills the reference from the scene when none is assigned; Awake then assumes a Player
         // exists.
-        player ??= FindObjectOfType<Player>();
+        if (player == null)
+            player = FindObjectOfType<Player>();
         // Registers with the player before anything else so the player can push health and mana
         // updates here.
         player.SetPlayerUI(this);
@@ -32,7 +33,8 @@ public class PlayerUI : MonoBehaviour
         endPopup.SetActive(false);
         DeathPopUp.SetActive(false);
         // Breach is optional, so it is null-checked while the two popups are not.
-        breach?.SetActive(false);
+        if (breach != null)
+            breach.SetActive(false);
 
         var gameManager = FindObjectOfType<GameManager>();
         if (gameManager != null)
@@ -47,12 +49,14 @@ public class PlayerUI : MonoBehaviour
 
     public void ActivateBreach()
     {
-        breach?.SetActive(true);
+        if (breach != null)
+            breach.SetActive(true);
     }
 
     public void DeactivateBreach()
     {
-        breach?.SetActive(false);
+        if (breach != null)
+            breach.SetActive(false);
     }
 
     public void StartTurn()

@@ -35,7 +35,8 @@ namespace Controller {
 		private void Awake() {
 			// only one GameManager should exist
 			if (GameObject.FindObjectsOfType<GameManager>().Length > 1) {
-				Destroy(this.gameObject);
+				DestroyImmediate(this.gameObject);
+				return;
 			}
 			// don't destroy this object, it has data
 			DontDestroyOnLoad(this.gameObject);

@@ -38,6 +38,8 @@ namespace UnityEngine
             else obj.Remove();
         }
 
+        public static void DestroyImmediate(Object obj) => obj.Remove();
+
         public static void DontDestroyOnLoad(Object target) =>
             (target as GameObject ?? ((Component)target).gameObject).persistent = true;
 

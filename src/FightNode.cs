@@ -24,7 +24,7 @@ public class FightNode : MonoBehaviour
     bool unlocked = false;
     Glow glow;
     AudioSource audioHover;
-    Dictionary<FightNode, LineRenderer> lineRenderer = new Dictionary<FightNode, LineRenderer>();
+    Dictionary<FightNode, LineRenderer> lineRenderers = new Dictionary<FightNode, LineRenderer>();
     Controller.GameManager manager;
     // Start is called before the first frame update
     void Start()
@@ -71,11 +71,11 @@ public class FightNode : MonoBehaviour
         foreach (FightNode child in children)
         {
             if(child != null){
-                if(!lineRenderer.ContainsKey(child)){
+                if(!lineRenderers.ContainsKey(child)){
                     // One LineRenderer per child, created lazily and reused.
                     var lr = new GameObject().AddComponent<LineRenderer>();
                     lr.material = new Material(lineShader);
-                    lineRenderer.Add(child, lr);
+                    lineRenderers.Add(child, lr);
                 }
 
                 Color color = Color.black;
@@ -92,7 +92,7 @@ public class FightNode : MonoBehaviour
                 // sprites.
                 Vector3 offsetVec = diff.normalized * lineOffset; 
 
-                DrawConnection(lineRenderer[child],transform.position + offsetVec,child.transform.position - offsetVec, color);
+                DrawConnection(lineRenderers[child],transform.position + offsetVec,child.transform.position - offsetVec, color);
             }
         }
     }

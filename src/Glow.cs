@@ -44,7 +44,7 @@ public class Glow : MonoBehaviour
         material.SetColor("_OutlineColor", color);
     }
 
-    public void SetOutlineThickness(float thicc){
-        material.SetFloat("_OutlineThickness", thicc);
+    public void SetOutlineThickness(float thickness){
+        material.SetFloat("_OutlineThickness", thickness);
     }
 }

@@ -18,7 +18,7 @@ public class MusicManager : MonoBehaviour
 
     public Music currentMusic;
     AudioSource activeSource;
-    AudioSource[] audioSouces;
+    AudioSource[] audioSources;
 
     /// <summary>
     /// Only changes which source fades up; volumes move in Update.
@@ -40,13 +40,13 @@ public class MusicManager : MonoBehaviour
             Destroy(gameObject);
         }
         DontDestroyOnLoad(gameObject);
-        audioSouces = new AudioSource[]{ambient,combat,combatExtreme};
+        audioSources = new AudioSource[]{ambient,combat,combatExtreme};
     }
 
     void Update(){
         // Reapplies currentMusic every frame because other scripts set the field directly.
         SetMusic(currentMusic);
-        foreach (AudioSource audioSource in audioSouces)
+        foreach (AudioSource audioSource in audioSources)
         {
             if(audioSource != activeSource){
                 // Frame-rate dependent exponential fade: at 0.5 smoothing, volume halves toward

@@ -42,7 +42,7 @@ public class CameraPan : MonoBehaviour
             transform.Translate(direction * 0.025f,Space.World);
         }
 
-        Vector3 boundsOffset = new Vector3(0,0,0);
+        Vector3 boundsOffset = Vector3.zero;
         Camera c = Camera.main;
         Vector3 p1 = c.WorldToViewportPoint(backgroundCollider.bounds.min);
         Vector3 p2 = c.WorldToViewportPoint(backgroundCollider.bounds.max);

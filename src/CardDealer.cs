@@ -53,18 +53,18 @@ public class CardDealer : MonoBehaviour
         UpdatePosition(time);
         time += Time.deltaTime;
 
-        if (!(time >= duration))
+        if (time < duration)
             return;
 
         // Resets the flying sprite to the start and levels the real card once the flight ends.
         if (cardTransform != null)
-            cardTransform.transform.position = startPos;
+            cardTransform.position = startPos;
 
         if (cardTransform != null)
             cardTransform.gameObject.SetActive(false);
 
         if (currentCard != null)
-            currentCard.transform.rotation = Quaternion.Euler(new Vector3(0,0,0));
+            currentCard.rotation = Quaternion.identity;
 
         animate = false;
     }

@@ -105,7 +105,7 @@ public class PlayerUI : MonoBehaviour
     {
         healthText.text = player.Health.ToString();
         // Same clamp as mana: 30 of 40 health fills 0.75, negative health shows empty.
-        healthImage.fillAmount = Mathf.Clamp((float)player.Health / player.MaxHealth, 0, 1);
+        healthImage.fillAmount = Mathf.Clamp(player.Health / player.MaxHealth, 0, 1);
     }
 
 

@@ -11,14 +11,14 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job from the example's start, as a player types it, in a reset world; then the rules the
-/// jobs rest on.
+/// Each feature from the example's start, as a player types it, in a reset world; then the rules
+/// the features rest on.
 /// </summary>
-public class JobTests : IDisposable
+public class GameTests : IDisposable
 {
     readonly StringWriter printed = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         Host.Reset();
         PlayerPrefs.file = Path.GetTempFileName();
